@@ -73,9 +73,7 @@ public class ShopCoinController : MonoBehaviour {
 		}
 		
 		if(delay!=0){
-			// Arguments go as (delay, duration) while CoinController passes (duration, delay); the
-			// order here must be kept as is.
-			textValueSlider.newValueTo(GamePref.getCoin(),delay,duration);
+			textValueSlider.newValueTo(GamePref.getCoin(),duration,delay);
 			// The label's parent is resized after the count ends so it fits the final digits.
 			StartCoroutine(updateCoinLabelSize(delay));
 		}else{

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public static class UniGOFunc {
+
+	public static Object Instantiate(Object original,Transform parent)
+	{
+		return Object.Instantiate(original,parent);
+	}
+
+	public static GameObject uppderCanvas()
+	{
+		return GameObject.Find("UpperCanvas");
+	}
+}
