@@ -29,8 +29,9 @@ namespace UnityEngine
 				if(p.Key is GameObject)continue;
 				foreach(var f in p.Key.GetType().GetFields(BindingFlags.Instance|BindingFlags.Public))
 				{
+					if(f.IsNotSerialized)continue;
 					var v=f.GetValue(p.Key);
-					if(!f.IsNotSerialized)f.SetValue(p.Value,v is Object o&&map.TryGetValue(o,out var m)?m:v);
+					f.SetValue(p.Value,v is Object o&&map.TryGetValue(o,out var m)?m:v);
 				}
 			}
 			copy.transform.SetParent(parent);
@@ -162,7 +163,7 @@ namespace UnityEngine
 		static int frame;
 
 		internal static IEnumerable<Component> live(){return objects.Where(g=>g.activeInHierarchy).SelectMany(g=>g.components).ToArray();}
-		static IEnumerable<MonoBehaviour> running(){return live().OfType<MonoBehaviour>().Where(b=>b.on&&b.enabled&&!b.destroyed);}
+		static MonoBehaviour[] running(){return live().OfType<MonoBehaviour>().Where(b=>b.on&&b.enabled).ToArray();}
 
 		internal static void step(Routine r)
 		{
@@ -185,13 +186,14 @@ namespace UnityEngine
 			frame++;
 			Time.deltaTime=seconds;
 			Time.realtimeSinceStartup+=seconds;
-			foreach(var b in running().ToArray())
+			// Each call is checked again, since an earlier one may have switched the behaviour off.
+			foreach(var b in running())
 			{
-				if(!b.started){b.started=true;b.send("Start");}
+				if(!b.started&&b.on&&b.enabled){b.started=true;b.send("Start");}
 			}
-			foreach(var b in running().Where(b=>b.started).ToArray())
+			foreach(var b in running())
 			{
-				if(b.on&&b.enabled)b.send("Update");
+				if(b.started&&b.on&&b.enabled)b.send("Update");
 			}
 			resume(false);
 			resume(true);
