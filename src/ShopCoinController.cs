@@ -75,7 +75,7 @@ public class ShopCoinController : MonoBehaviour {
 		if(delay!=0){
 			textValueSlider.newValueTo(GamePref.getCoin(),duration,delay);
 			// The label's parent is resized after the count ends so it fits the final digits.
-			StartCoroutine(updateCoinLabelSize(delay));
+			StartCoroutine(updateCoinLabelSize(delay+duration));
 		}else{
 			coinLabel.text=GamePref.getCoin().ToString();
 			coinLabel.transform.parent.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal,0f);

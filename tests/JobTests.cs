@@ -79,6 +79,8 @@ public class JobTests
 		Assert.Equal(100,GamePref.getCoin());
 		Assert.Equal(0,added);
 
+		var coins=(RectTransform)shop.coinLabel.transform.parent;
+		coins.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal,90f);
 		Billing.paid=true;
 		shop.TouchButton(pack);
 		Assert.Equal(5100,GamePref.getCoin());
@@ -94,8 +96,10 @@ public class JobTests
 		Assert.Equal("100",shop.coinLabel.text);
 		Scene.Run(1.1f);
 		Assert.InRange(int.Parse(shop.coinLabel.text),101,5099);
+		Assert.Equal(90f,coins.rect.width);
 		Scene.Run(0.4f);
 		Assert.Equal("5100",shop.coinLabel.text);
+		Assert.Equal(0f,coins.rect.width);
 	}
 
 	[Fact]
