@@ -155,7 +155,6 @@ public class ButtonLurchController:MonoBehaviour
 		var isPlaying=true;
 		float currentTime=0;
 		float lastTime=0;
-		float startTime=0;
 		float endTime=0;
 		float deltaTime=0;
 		
