@@ -91,10 +91,10 @@ public class ButtonLurchController:MonoBehaviour
 		if(!animateonEventTrigger)
 		{
 			if (Input.GetMouseButtonDown(0)) {                
-				var rectRecever = GetComponent<RectTransform>();
+				var rectReceiver = GetComponent<RectTransform>();
 				var pos=(Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
-				var posMin=(Vector2)rectRecever.TransformPoint(rectRecever.rect.min);
-				var posMax=(Vector2)rectRecever.TransformPoint(rectRecever.rect.max);
+				var posMin=(Vector2)rectReceiver.TransformPoint(rectReceiver.rect.min);
+				var posMax=(Vector2)rectReceiver.TransformPoint(rectReceiver.rect.max);
 				
 				if( pos.x>posMin.x && pos.x<posMax.x 
 				  	&& pos.y >posMin.y && pos.y<posMax.y )
@@ -108,10 +108,10 @@ public class ButtonLurchController:MonoBehaviour
 			}
 			
 			if (Input.GetMouseButtonUp(0)) {                
-				var rectRecever = GetComponent<RectTransform>();
+				var rectReceiver = GetComponent<RectTransform>();
 				var pos=(Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
-				var posMin=(Vector2)rectRecever.TransformPoint(rectRecever.rect.min);
-				var posMax=(Vector2)rectRecever.TransformPoint(rectRecever.rect.max);
+				var posMin=(Vector2)rectReceiver.TransformPoint(rectReceiver.rect.min);
+				var posMax=(Vector2)rectReceiver.TransformPoint(rectReceiver.rect.max);
 				
 				if( pos.x>posMin.x && pos.x<posMax.x 
 				  	&& pos.y >posMin.y && pos.y<posMax.y )

@@ -57,10 +57,10 @@ public class ShopCoinController : MonoBehaviour {
 		onCoinAdd.Invoke();
 		
 		CollectedCoinController collectedCoin=((Transform)UniGOFunc.Instantiate(collectedCoinSimulate.transform,transform)).GetComponent<CollectedCoinController>();
-		var fromTransofrom=shopItem.Find("Preview");
+		var fromTransform=shopItem.Find("Preview");
 		// Flight lasts 0.7 s, children gather in 0.4 s; the 1.2 s duration is unused by that
 		// method.
-		collectedCoin.collectedCoinAnimation(collectedCoin.transform,fromTransofrom,realPosition,1.2f,0.4f,0.7f,true);
+		collectedCoin.collectedCoinAnimation(collectedCoin.transform,fromTransform,realPosition,1.2f,0.4f,0.7f,true);
 	}
 	
 	
