@@ -43,7 +43,7 @@ public class CoinController : MonoBehaviour
 	{
 		if(shopCoinController==null)
 		{
-			shopCoinController=((Transform)UniGOFunc.Instantiate(Resources.Load("ShopCoins",typeof(Transform)) as Transform,UniGOFunc.uppderCanvas().transform)).GetComponent<ShopCoinController>();
+			shopCoinController=((Transform)UniGOFunc.Instantiate(Resources.Load("ShopCoins",typeof(Transform)) as Transform,UniGOFunc.upperCanvas().transform)).GetComponent<ShopCoinController>();
 		}
 		shopCoinController.show();
 	}
@@ -52,7 +52,7 @@ public class CoinController : MonoBehaviour
 	{
 		if(shopCoinController==null)
 		{
-			shopCoinController=((Transform)UniGOFunc.Instantiate(Resources.Load("ShopCoins",typeof(Transform)) as Transform,UniGOFunc.uppderCanvas().transform)).GetComponent<ShopCoinController>();
+			shopCoinController=((Transform)UniGOFunc.Instantiate(Resources.Load("ShopCoins",typeof(Transform)) as Transform,UniGOFunc.upperCanvas().transform)).GetComponent<ShopCoinController>();
 		}
 		// Same panel as showShopCoin, opened with the Animator flag false to show weapons instead
 		// of coin packs.

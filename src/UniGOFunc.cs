@@ -7,7 +7,7 @@ public static class UniGOFunc {
 		return Object.Instantiate(original,parent);
 	}
 
-	public static GameObject uppderCanvas()
+	public static GameObject upperCanvas()
 	{
 		return GameObject.Find("UpperCanvas");
 	}
