@@ -55,12 +55,12 @@ public class ButtonLurchController:MonoBehaviour
 				etrigger=this.gameObject.AddComponent<EventTrigger>();
 			}
 			
-			EventTrigger.Entry onpointerEnter=new EventTrigger.Entry();
+			EventTrigger.Entry onpointerDown=new EventTrigger.Entry();
 			// The press animation fires on PointerDown, so the wobble and sound start before the
 			// finger lifts.
-			onpointerEnter.eventID=EventTriggerType.PointerDown;
-			onpointerEnter.callback.AddListener(onPointerEnter);  
-			etrigger.triggers.Add(onpointerEnter);
+			onpointerDown.eventID=EventTriggerType.PointerDown;
+			onpointerDown.callback.AddListener(onPointerDown);  
+			etrigger.triggers.Add(onpointerDown);
 			
 			EventTrigger.Entry onpointerClicked=new EventTrigger.Entry();
 			onpointerClicked.eventID=EventTriggerType.PointerClick;
@@ -99,7 +99,7 @@ public class ButtonLurchController:MonoBehaviour
 				if( pos.x>posMin.x && pos.x<posMax.x 
 				  	&& pos.y >posMin.y && pos.y<posMax.y )
 				{
-						onPointerEnter();
+						onPointerDown();
 						isPointerDown=true;
 				}else{
 						isPointerDown=false;
@@ -131,7 +131,7 @@ public class ButtonLurchController:MonoBehaviour
 		onClicked.Invoke();
 	}
 	
-	void onPointerEnter(BaseEventData baseData=null)
+	void onPointerDown(BaseEventData baseData=null)
 	{
 		// Also guards the manual Update path, which calls this directly.
 		if(! this.enabled )return;
