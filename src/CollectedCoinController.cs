@@ -11,20 +11,20 @@ public class CollectedCoinController:MonoBehaviour
 		gameObject.SetActive(false);
 	}
 	
-	public void collectedCoinAnimation(Transform _prefab,Transform fromTransform,Transform toTransform,float duration,float scaleTime,float delay,bool destroyTime=false)
+	public void collectedCoinAnimation(Transform _coin,Transform fromTransform,Transform toTransform,float duration,float scaleTime,float delay,bool destroyTime=false)
 	{
 		foreach(var _iTween in GetComponents<iTween>())
 			Destroy(_iTween);	
 		
 		// Jumps to the start point, then moves linearly to the target over delay seconds.
-		iTween.MoveFrom(_prefab.gameObject,fromTransform.position,0);
-		iTween.MoveTo(_prefab.gameObject, iTween.Hash("position",toTransform.position,"easeType","linear","time",delay));
+		iTween.MoveFrom(_coin.gameObject,fromTransform.position,0);
+		iTween.MoveTo(_coin.gameObject, iTween.Hash("position",toTransform.position,"easeType","linear","time",delay));
 		
-		_prefab.gameObject.SetActive(true);
+		_coin.gameObject.SetActive(true);
 		
-		for(int i=0;i<_prefab.childCount;i++)
+		for(int i=0;i<_coin.childCount;i++)
 		{
-			var childCoin=_prefab.GetChild(i);
+			var childCoin=_coin.GetChild(i);
 			// Children gather onto the parent's centre over scaleTime.
 			iTween.MoveTo(childCoin.gameObject, iTween.Hash("position",new Vector3(0,0,0),"islocal",true,"easeType","linear","time",scaleTime));
 		}
@@ -34,7 +34,7 @@ public class CollectedCoinController:MonoBehaviour
 		if(destroyTime)
 		{
 			// Destroyed exactly when the flight ends, since both use delay.
-			Destroy(_prefab.gameObject,delay);
+			Destroy(_coin.gameObject,delay);
 		}
 	}
 }
